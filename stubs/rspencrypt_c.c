@@ -1,10 +1,14 @@
-/* Stand-in for rspencrypt_c.dll, the native library behind src/Encrypt.cs: its functions over OpenSSL's libcrypto. */
+/* Stand-in for rspencrypt_c.dll: the functions that src/Encrypt.cs declares, over OpenSSL's libcrypto. */
 #include <openssl/evp.h>
 #include <openssl/provider.h>
 #include <openssl/rand.h>
 #include <openssl/sha.h>
+#include <pthread.h>
 #include <stdio.h>
+#include <stdlib.h>
 #include <string.h>
+#include <sys/resource.h>
+#include <unistd.h>
 
 static volatile int status, progress, retval, paused, cancelled;
 
@@ -14,7 +18,7 @@ __attribute__((constructor)) static void load(void)
     OSSL_PROVIDER_load(NULL, "default");
 }
 
-/* Runs cipher c (0 AES, 1 AES_CTR, 2 RC4) from in to out; a file job passes its size to follow and steer it. */
+/* c: 0 AES, 1 AES_CTR, 2 RC4; size: a file job's, to follow and steer it */
 static int run(int c, int enc, FILE *in, FILE *out, const char *pw, long size)
 {
     const EVP_CIPHER *ci = c == 2 ? EVP_rc4() : c ? EVP_aes_256_ctr() : EVP_aes_256_cbc();
@@ -27,13 +31,15 @@ static int run(int c, int enc, FILE *in, FILE *out, const char *pw, long size)
         return 3;
     EVP_CIPHER_CTX *x = EVP_CIPHER_CTX_new();
     EVP_CipherInit_ex(x, ci, NULL, key, iv, enc);
-    while ((n = fread(buf, 1, sizeof buf, in)) > 0) {
+    while (!(size && cancelled) && (n = fread(buf, 1, sizeof buf, in)) > 0) {
+        while (size && paused && !cancelled)
+            usleep(10000);
         EVP_CipherUpdate(x, ob, &m, buf, n);
         fwrite(ob, 1, m, out);
         if (size)
             progress = ftell(in) * 100 / size;
     }
-    if (!(r = EVP_CipherFinal_ex(x, ob, &m) ? 0 : 3))
+    if (!(r = size && cancelled ? 4 : EVP_CipherFinal_ex(x, ob, &m) ? 0 : 3))
         fwrite(ob, 1, m, out);
     EVP_CIPHER_CTX_free(x);
     return r;
@@ -67,16 +73,45 @@ static int file(int c, int enc, const char *i, const char *o, const char *pw)
     return retval = r;
 }
 
-#define FILE_JOB(name, c, enc) \
-    int name(const char *i, const char *o, const char *p) { begin(); return file(c, enc, i, o, p); }
-FILE_JOB(EncryptFileAES, 0, 1)
-FILE_JOB(DecryptFileAES, 0, 0)
-FILE_JOB(EncryptFileRC4, 2, 1)
-FILE_JOB(DecryptFileRC4, 2, 0)
+struct job { int c, enc; char *i, *o, *p; };
 
-int GetStatus(void) { return status; }
+static void *work(void *a)
+{
+    struct job *j = a;
+    file(j->c, j->enc, j->i, j->o, j->p);
+    free(j->i), free(j->o), free(j->p), free(j);
+    return NULL;
+}
+
+static int spawn(int c, int enc, const char *i, const char *o, const char *p)
+{
+    struct job *j = malloc(sizeof *j);
+    pthread_t t;
+    *j = (struct job){c, enc, strdup(i), strdup(o), strdup(p)};
+    begin();
+    if (pthread_create(&t, NULL, work, j))
+        return status = 0, -1;
+    return pthread_detach(t);
+}
+
+static int plain(int c, int enc, const char *i, const char *o, const char *p) { begin(); return file(c, enc, i, o, p); }
+
+#define PAIR(pre, job, name, c) \
+    int pre##Encrypt##name(const char *i, char *o, const char *p) { return job(c, 1, i, o, p); } \
+    int pre##Decrypt##name(const char *i, char *o, const char *p) { return job(c, 0, i, o, p); }
+PAIR(, plain, FileAES, 0)
+PAIR(, plain, FileRC4, 2)
+PAIR(New, spawn, FileAES, 0)
+PAIR(New, spawn, FileAES_CTR, 1)
+PAIR(New, spawn, FileRC4, 2)
+
+int GetStatus(void) { return status && paused ? 2 : status; }
 int GetProgress(void) { return progress; }
 int GetReturnValue(void) { return retval; }
+int PauseExecution(void) { paused = 1; return 0; }
+int ResumeExecution(void) { paused = 0; return 0; }
+int CancelExecution(void) { cancelled = 1; return 0; }
+int SetProcessorPriority(int p) { return setpriority(PRIO_PROCESS, 0, -p); }
 
 int PrintError(int v, char *t)
 {
@@ -87,4 +122,4 @@ int PrintError(int v, char *t)
 }
 
 int Version(char *d) { strcpy(d, "1.0"); return 0; }
-int About(void) { puts("rspencrypt_c stand-in: AES-256-CBC, AES-256-CTR and RC4 over OpenSSL's libcrypto"); return 0; }
+int About(void) { puts("rspencrypt_c stand-in: AES, AES-CTR and RC4 over OpenSSL"); return 0; }

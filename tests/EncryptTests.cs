@@ -1,32 +1,23 @@
-using System;
-using System.IO;
 using System.Text;
-using RSPEncrypt;
 using Xunit;
+using static RSPEncrypt.Encrypt;
 using F = System.Func<string, string, string, int>;
 
 public class EncryptTests
 {
-    static string Tmp(string name) => Path.Combine(Path.GetTempPath(), "rspencrypt_" + name);
+    public EncryptTests() => File.WriteAllBytes("in", new byte[40000000]);
 
-    static string Input(int size)
-    {
-        var data = new byte[size];
-        Random.Shared.NextBytes(data);
-        File.WriteAllBytes(Tmp("in"), data);
-        return Tmp("in");
-    }
+    static void Wait() { while (GetStatus() != 0) Thread.Sleep(10); }
 
     [Fact]
     public void FilesRoundTrip()
     {
-        string input = Input(300000), enc = Tmp("enc"), dec = Tmp("dec");
-        foreach (var (encrypt, decrypt) in new (F, F)[] { (Encrypt.EncryptFileAES, Encrypt.DecryptFileAES), (Encrypt.EncryptFileRC4, Encrypt.DecryptFileRC4) })
+        foreach (var (encrypt, decrypt) in new (F, F)[] { (EncryptFileAES, DecryptFileAES), (EncryptFileRC4, DecryptFileRC4) })
         {
-            Assert.Equal(0, encrypt(input, enc, "secret"));
-            Assert.NotEqual(File.ReadAllBytes(input), File.ReadAllBytes(enc));
-            Assert.Equal(0, decrypt(enc, dec, "secret"));
-            Assert.Equal(File.ReadAllBytes(input), File.ReadAllBytes(dec));
+            Assert.Equal(0, encrypt("in", "enc", "pw"));
+            Assert.NotEqual(File.ReadAllBytes("in"), File.ReadAllBytes("enc"));
+            Assert.Equal(0, decrypt("enc", "dec", "pw"));
+            Assert.Equal(File.ReadAllBytes("in"), File.ReadAllBytes("dec"));
         }
     }
 
@@ -34,12 +25,39 @@ public class EncryptTests
     public void FileErrors()
     {
         var text = new StringBuilder(256);
-        Assert.Equal(1, Encrypt.EncryptFileAES(Tmp("none"), Tmp("out"), "secret"));
-        Encrypt.PrintError(1, text);
+        Assert.Equal(1, EncryptFileAES("none", "out", "pw"));
+        PrintError(1, text);
         Assert.Equal("Cannot open the input file", text.ToString());
-        Assert.Equal(2, Encrypt.EncryptFileAES(Input(10), Tmp("none/out"), "secret"));
-        File.WriteAllBytes(Tmp("short"), new byte[20]);
-        Assert.Equal(3, Encrypt.DecryptFileAES(Tmp("short"), Tmp("out"), "secret"));
-        Assert.False(File.Exists(Tmp("out")));
+        Assert.Equal(2, EncryptFileAES("in", "none/out", "pw"));
+        File.WriteAllBytes("short", new byte[20]);
+        Assert.Equal(3, DecryptFileAES("short", "out", "pw"));
+        Assert.False(File.Exists("out"));
+    }
+
+    [Fact]
+    public void JobsPauseResumeAndCancel()
+    {
+        NewEncryptFileAES_CTR("in", "job", "pw");
+        PauseExecution();
+        Thread.Sleep(100);
+        int progress = GetProgress();
+        Assert.Equal(2, GetStatus());
+        Thread.Sleep(200);
+        Assert.Equal(progress, GetProgress());
+        ResumeExecution();
+        Wait();
+        Assert.Equal(100, GetProgress());
+        Assert.Equal(0, GetReturnValue());
+        NewDecryptFileAES_CTR("job", "dec", "pw");
+        Wait();
+        Assert.Equal(File.ReadAllBytes("in"), File.ReadAllBytes("dec"));
+
+        NewEncryptFileRC4("in", "job", "pw");
+        PauseExecution();
+        Thread.Sleep(100);
+        CancelExecution();
+        Wait();
+        Assert.Equal(4, GetReturnValue());
+        Assert.False(File.Exists("job"));
     }
 }
