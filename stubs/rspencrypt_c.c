@@ -94,6 +94,24 @@ static int spawn(int c, int enc, const char *i, const char *o, const char *p)
     return pthread_detach(t);
 }
 
+static int str(int c, int enc, const char *s, char *d, const char *p)
+{
+    size_t n = strlen(s), m;
+    char *b = strdup(s), *t;
+    if (!enc)
+        for (m = n /= 2; m--;)
+            sscanf(s + 2 * m, "%2hhx", (unsigned char *)b + m);
+    FILE *in = fmemopen(b, n, "r"), *out = open_memstream(&t, &m);
+    int r = run(c, enc, in, out, p, 0);
+    fclose(in);
+    fclose(out);
+    for (n = 0; n < m; n++)
+        d += enc ? sprintf(d, "%02x", (unsigned char)t[n]) : (*d = t[n], 1);
+    *d = 0;
+    free(b), free(t);
+    return r;
+}
+
 static int plain(int c, int enc, const char *i, const char *o, const char *p) { begin(); return file(c, enc, i, o, p); }
 
 #define PAIR(pre, job, name, c) \
@@ -104,6 +122,9 @@ PAIR(, plain, FileRC4, 2)
 PAIR(New, spawn, FileAES, 0)
 PAIR(New, spawn, FileAES_CTR, 1)
 PAIR(New, spawn, FileRC4, 2)
+PAIR(, str, StringAES, 0)
+PAIR(, str, StringAES_CTR, 1)
+PAIR(, str, StringRC4, 2)
 
 int GetStatus(void) { return status && paused ? 2 : status; }
 int GetProgress(void) { return progress; }

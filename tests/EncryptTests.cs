@@ -2,6 +2,7 @@ using System.Text;
 using Xunit;
 using static RSPEncrypt.Encrypt;
 using F = System.Func<string, string, string, int>;
+using S = System.Func<string, System.Text.StringBuilder, string, int>;
 
 public class EncryptTests
 {
@@ -59,5 +60,19 @@ public class EncryptTests
         Wait();
         Assert.Equal(4, GetReturnValue());
         Assert.False(File.Exists("job"));
+    }
+
+    [Fact]
+    public void StringsRoundTrip()
+    {
+        StringBuilder enc = new(100), dec = new(100);
+        foreach (var (encrypt, decrypt) in new (S, S)[] { (EncryptStringAES_CTR, DecryptStringAES_CTR), (EncryptStringRC4, DecryptStringRC4), (EncryptStringAES, DecryptStringAES) })
+        {
+            Assert.Equal(0, encrypt("plain text", enc, "pw"));
+            Assert.NotEqual("plain text", enc.ToString());
+            Assert.Equal(0, decrypt(enc.ToString(), dec, "pw"));
+            Assert.Equal("plain text", dec.ToString());
+        }
+        Assert.Equal(3, DecryptStringAES(enc.ToString()[..40], dec, "pw"));
     }
 }
