@@ -8,7 +8,7 @@ public class EncryptTests
 {
     public EncryptTests() => File.WriteAllBytes("in", new byte[40000000]);
 
-    static void Wait() { while (GetStatus() != 0) Thread.Sleep(10); }
+    static void Wait() { for (int i = 0; i < 500 && GetStatus() != 0; i++) Thread.Sleep(10); }
 
     [Fact]
     public void FilesRoundTrip()
