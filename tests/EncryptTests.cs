@@ -6,7 +6,7 @@ using S = System.Func<string, System.Text.StringBuilder, string, int>;
 
 public class EncryptTests
 {
-    public EncryptTests() => File.WriteAllBytes("in", new byte[40000000]);
+    static EncryptTests() => File.WriteAllBytes("in", new byte[40000000]);
 
     static void Wait() { for (int i = 0; i < 500 && GetStatus() != 0; i++) Thread.Sleep(10); }
 
